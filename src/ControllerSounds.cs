@@ -75,9 +75,8 @@ public class ControllerSounds : MonoBehaviour {
 
 			music.audioSource.volume = music.slider.value;
 
-			// Because && binds before ||, a positive volume unmutes a muted source, and a zero
-			// volume flips mute whatever its current state.
-			if (music.audioSource.volume > 0 && music.audioSource.mute == true || music.audioSource.volume == 0) {
+			// A positive volume unmutes a muted source, and a zero volume mutes an unmuted one.
+			if (music.audioSource.volume > 0 && music.audioSource.mute == true || music.audioSource.volume == 0 && music.audioSource.mute == false) {
 				music.audioSource.mute = !music.audioSource.mute;
 			}
 
@@ -93,7 +92,7 @@ public class ControllerSounds : MonoBehaviour {
 
 			effects.audioSource.volume = effects.slider.value;
 
-			if (effects.audioSource.volume > 0 && effects.audioSource.mute == true || effects.audioSource.volume == 0) {
+			if (effects.audioSource.volume > 0 && effects.audioSource.mute == true || effects.audioSource.volume == 0 && effects.audioSource.mute == false) {
 				effects.audioSource.mute = !effects.audioSource.mute;
 			}
 			effects.Status = !effects.audioSource.mute;

@@ -34,7 +34,7 @@ public class ControllerStages : MonoBehaviour {
         }
 	}
 
-	private void UpdateTextQuestion() {
+	public void UpdateTextQuestion() {
 		sliderQuestionsPerStage.transform.GetChild(0).GetComponent<Text>().text = sliderQuestionsPerStage.value.ToString();
 	}
 
