@@ -9,8 +9,8 @@ public class BtnAudio : MonoBehaviour {
 	void Start () {
 		img = GetComponent<Image>();
 		// Only the first button of a type binds its Image as that channel's status indicator, and
-		// later buttons leave it alone.
-		if(ControllerSounds.instance.GetAudioSource(type).Img == null) {
+		// later buttons leave it alone. Type.all has no single channel, so it binds none.
+		if(ControllerSounds.instance.GetAudioSource(type) != null && ControllerSounds.instance.GetAudioSource(type).Img == null) {
 			ControllerSounds.instance.GetAudioSource(type).Img = img;
 			ControllerSounds.instance.UpdateAudioStatus(ControllerSounds.instance.GetAudioSource(type));
 		}

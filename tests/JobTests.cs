@@ -203,6 +203,12 @@ public class JobTests {
 		Play("click Music");
 		Assert.False(Sounds.music.audioSource.mute);
 		Assert.Equal(Color.white, Obj("Music").GetComponent<Image>().color);
+		GameObject all = new GameObject("All");
+		all.AddComponent<Button>();
+		all.AddComponent<Image>();
+		all.AddComponent<BtnAudio>().type = ControllerSounds.Type.all;
+		Play("wait 0", "click All");
+		Assert.Equal((true, true), (Sounds.music.audioSource.mute, Sounds.effects.audioSource.mute));
 	}
 
 	[Fact]
