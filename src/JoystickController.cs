@@ -8,32 +8,32 @@ using UnityStandardAssets.CrossPlatformInput;
 /// </summary>
 public class JoystickController : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler {
 	private Transform joystick;
-	private Vector2 startTransform;
+	private Vector2 restPosition;
 	private Vector2 startPosition;
 	private Vector2 currentPosition;
 
 	private void Awake() {
-		joystick = transform.GetChild(0).transform;
+		joystick = transform.GetChild(0);
 	}
 
 	void Start () {
 		// Rest position is read in Start, after Awake has found the stick.
-		startTransform = joystick.transform.position;
+		restPosition = joystick.position;
 	}
 
 	public void OnPointerDown(PointerEventData eventData) {
-		joystick.transform.position = eventData.position;
+		joystick.position = eventData.position;
 		startPosition = eventData.position;
 	}
 
 	public void OnPointerUp(PointerEventData eventData) {
-		joystick.transform.position = startTransform;
+		joystick.position = restPosition;
 		// Release is forwarded so the inner Joystick resets its input.
-		joystick.transform.GetChild(0).transform.GetComponent<Joystick>().OnPointerUp(eventData);
+		joystick.GetChild(0).GetComponent<Joystick>().OnPointerUp(eventData);
 	}
 
 	public void OnDrag(PointerEventData eventData) {
 		currentPosition = eventData.position;
-		joystick.transform.GetChild(0).transform.GetComponent<Joystick>().Drag(startPosition, currentPosition);
+		joystick.GetChild(0).GetComponent<Joystick>().Drag(startPosition, currentPosition);
 	}
 }
