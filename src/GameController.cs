@@ -135,7 +135,7 @@ public class GameController : MonoBehaviour {
 			GhostMove ghost = Instantiate(ghostPrefab, slotsGhosts, false).GetComponent<GhostMove>();
 			// Start delay is 0.5·i seconds, so ghost 3 waits 1.5 s. Intelligence is an integer
 			// from 2 to 10.
-			ghost.SetGhostConfigs((i - 0.5f * i), Random.Range(2, 11), Random.Range(1.2f, 1.8f), ghostText[i]);
+			ghost.SetGhostConfigs(0.5f * i, Random.Range(2, 11), Random.Range(1.2f, 1.8f), ghostText[i]);
 			currentGhosts.Add(ghost);
 		}
 	}
@@ -199,7 +199,7 @@ public class GameController : MonoBehaviour {
 					y = temp;
 				}
 				// 7 / 2 gives "3.5", and answers are compared as strings.
-				result = ((float)x / (float)y);
+				result = (float)x / y;
 			}
 			else if(currentOperation == "+"){
 				result = (x + y);
