@@ -37,13 +37,13 @@ public class ControllerSounds : MonoBehaviour {
 		// call still differ after it.
 		if (type == Type.music || type == Type.all) {
 			music.audioSource.mute = !music.audioSource.mute;
-			music.Status = music.Status == true ? false : true;
+			music.Status = !music.Status;
 			UpdateAudioStatus(music);
 		}
 
 		if (type == Type.effects || type == Type.all) {
 			effects.audioSource.mute = !effects.audioSource.mute;
-			effects.Status = effects.Status == true ? false : true;
+			effects.Status = !effects.Status;
 			UpdateAudioStatus(effects);
 		}
 	}
