@@ -34,7 +34,7 @@ public class Config : MonoBehaviour {
 		ControllerSounds.instance.UpdateSlider();
 	}
 
-	public void EnbleOrDesableBtns() {
+	public void EnableOrDisableBtns() {
 		foreach (GameObject btn in menuOnly) {
 			btn.SetActive(SceneManager.GetActiveScene().name == "Inicial");
 		}

@@ -17,7 +17,7 @@ public class ControllerStages : MonoBehaviour {
 	/// Stage settings are reset before the slider count is shown.
 	/// </summary>
 	void Start () {
-		Config.instance.EnbleOrDesableBtns();
+		Config.instance.EnableOrDisableBtns();
 		Config.instance.ResetStageConfig();
 		UpdateTextQuestion();
 	}

@@ -49,7 +49,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void Start () {
-		Config.instance.EnbleOrDesableBtns();
+		Config.instance.EnableOrDisableBtns();
 	}
 
 	private void StartGame() {
