@@ -12,10 +12,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs, played through the start's scenes with the commands a player types, each from a fresh engine.
+/// What the game does, played through the start's scenes with the commands a player types, each from a fresh engine.
 /// </summary>
-public class JobTests {
-	public JobTests() {
+public class GameTests {
+	public GameTests() {
 		UnityEngine.Random.InitState(3);
 		Player.Begin();
 	}
